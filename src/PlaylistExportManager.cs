@@ -165,7 +165,7 @@ namespace PlaylistExporter
 			}
 			finally
 			{
-				if (iTunesApp != null)
+				if (iTunesApp != null && Marshal.IsComObject(iTunesApp))
 				{
 					// Releasing the COM object in finally frees the iTunes reference on every exit
 					// path, including the early returns.
