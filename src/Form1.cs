@@ -578,16 +578,16 @@ namespace PlaylistExporter
 	}
 
     /// <summary>
-    /// Derives from FolderNameEditor only to reach its nested FolderBrowser class, which is
-    /// protected and can only be used from a derived type.
+    /// Wraps FolderBrowserDialog; Mono leaves FolderNameEditor's nested FolderBrowser unimplemented
+    /// and its ShowDialog throws.
     /// </summary>
-    public class FolderBrowser : System.Windows.Forms.Design.FolderNameEditor
+    public class FolderBrowser
     {
-        private System.Windows.Forms.Design.FolderNameEditor.FolderBrowser folderBrowser;
+        private System.Windows.Forms.FolderBrowserDialog folderBrowser;
 
         public FolderBrowser()
         {
-            folderBrowser = new System.Windows.Forms.Design.FolderNameEditor.FolderBrowser();
+            folderBrowser = new System.Windows.Forms.FolderBrowserDialog();
         }
 
         public string SelectFolder( string caption )
@@ -596,7 +596,7 @@ namespace PlaylistExporter
             folderBrowser.ShowDialog();
             // The dialog result is not checked here; the caller decides what counts as no
             // selection.
-            return folderBrowser.DirectoryPath;
+            return folderBrowser.SelectedPath;
         }
 
         /// <summary>
