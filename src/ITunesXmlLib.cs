@@ -222,9 +222,7 @@ namespace PlaylistExporter
 				if (keyNode.Name == "key")
 				{
 					currentKey = keyNode.InnerText.Trim();
-					// Switching on the interned string matches the case labels, which are interned
-					// literals; a key that is not interned yields null and matches no case.
-					switch (string.IsInterned(currentKey))
+					switch (currentKey)
 					{
 						case "Genre":
 							this.genre = keyNode.NextSibling.InnerText.Trim();
