@@ -19,16 +19,16 @@ namespace PlaylistExporter
 		// map the Track Database ID => ITunesXmlLibTrackNode
 		private Hashtable trackIDToTrackMapping;
 
-		// map the Genre name => list ITunesSongNode
+		// map the Genre name => list ITunesXmlLibTrackNode
 		private Hashtable genreToTrackMapping;
 
-		// map the Artist name => list ITunesSongNode
+		// map the Artist name => list ITunesXmlLibTrackNode
 		private Hashtable artistToTrackMapping;
 
-		// map the Album name => list ITunesSongNode
+		// map the Album name => list ITunesXmlLibTrackNode
 		private Hashtable albumToTrackMapping;
 
-		// map the Decade name => list ITunesSongNode
+		// map the Decade name => list ITunesXmlLibTrackNode
 		private Hashtable decadeToTrackMapping;
 
 		internal ITunesXmlLib()
