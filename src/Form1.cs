@@ -370,7 +370,7 @@ namespace PlaylistExporter
         }
 		#endregion
 
-        #region Given code on main entry point
+        #region Main entry point
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
