@@ -65,8 +65,7 @@ namespace PlaylistExporter
 			{
 				try
 				{
-					string stringVal = System.Convert.ToString(regValue);
-					value = stringVal;
+					value = System.Convert.ToString(regValue);
 				}
 				catch(Exception)
 				{
@@ -120,8 +119,7 @@ namespace PlaylistExporter
 			{
 				try
 				{
-					int intVal = System.Convert.ToInt32(regValue);
-					value = intVal;
+					value = System.Convert.ToInt32(regValue);
 				}
 				catch(Exception)
 				{
