@@ -53,8 +53,7 @@ namespace PlaylistExporter
             s_instance = this;
 
             // setup form
-            string strPlaylistFolder = AppConfig.PlaylistFolder;
-            textBoxPlaylistFolder.Text = strPlaylistFolder;
+            textBoxPlaylistFolder.Text = AppConfig.PlaylistFolder;
             labelNotes.Text = "-By default, only MP3 files will be included in playlists.\r\n"
                 + "-You may need to restart the Tivo Server to see new playlists on your Tivo.\r\n"
                 + "-If your Tivo says 'This folder contains no playable music.', then your playlist folder needs to contain at least one MP3 file.";
